@@ -163,8 +163,8 @@ public class PanelController : MonoBehaviour
                 // Rounded display: 9.6 s shows as 10, so the leading zero is added only below 9.5.
                 stringSeconds = seconds.ToString("F0");
                 stringMinuts = minuts.ToString();
-                // At 59.x seconds the minute rolls over and seconds restart from 0.
-                if (seconds > 59)
+                // At 60 seconds the minute rolls over and seconds restart from 0.
+                if (seconds >= 60)
                     {
                         minuts = minuts + 1;
                         stringMinuts = minuts.ToString();
