@@ -1,0 +1,542 @@
+// One test a job, played through the start's scenes and commands as a person would play them.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The engine's state is static, so these tests run one after another, each from cleared
+/// PlayerPrefs and a new launch.
+/// </summary>
+public class GameTests
+{
+    readonly StringWriter device = new StringWriter();
+
+    public GameTests()
+    {
+        PlayerPrefs.DeleteAll();
+        Time.timeScale = 1f;
+        Console.SetOut(device);
+        Program.Start();
+    }
+
+    static string Do(string line)
+    {
+        return Program.Do(line);
+    }
+
+    static GameObject Obj(string name)
+    {
+        return Engine.objects.Last(o => o.name == name);
+    }
+
+    static bool Shown(string name)
+    {
+        return Engine.objects.Any(o => o.name == name && o.activeInHierarchy);
+    }
+
+    static string Label(string name)
+    {
+        return Obj(name).GetComponent<Text>().text;
+    }
+
+    static bool Flag(string name, string flag)
+    {
+        return Obj(name).GetComponent<Animator>().GetBool(flag);
+    }
+
+    static float Mixer(string name, string parameter)
+    {
+        var mixer = name == "Music" ? Obj(name).GetComponent<MusicController>().music : Obj(name).GetComponent<SFXController>().sfx;
+        mixer.GetFloat(parameter, out var value);
+        return value;
+    }
+
+    static void AssertAt(float x, float y, GameObject o)
+    {
+        Assert.Equal(x, o.transform.position.x, 3);
+        Assert.Equal(y, o.transform.position.y, 3);
+    }
+
+    /// <summary>
+    /// From the splash through the menu into a new game, past the how-to-play panel.
+    /// </summary>
+    static void Play()
+    {
+        Do("wait 1.5");
+        Do("Menu StartNewGame");
+        Do("HUD OkBTN");
+    }
+
+    /// <summary>
+    /// Presses the aim buttons and fire, lets the bullet fly five physics steps and lets go.
+    /// </summary>
+    static GameObject Shot(params string[] aim)
+    {
+        foreach (var button in aim)
+        {
+            Do("Player " + button);
+        }
+        Do("Player FireBottomDown");
+        Do("wait 0.1");
+        Do("Player Stop");
+        return Obj("Bullet");
+    }
+
+    static void Kill(string enemy)
+    {
+        Do("Player FireBottomDown");
+        Do("touch " + enemy + " Bullet");
+        Do("Player FireBottomDown");
+        Do("touch " + enemy + " Bullet");
+        Do("wait 1.1");
+    }
+
+    [Fact]
+    public void SplashMovesOnToTheMenuAfterOneAndAHalfSeconds()
+    {
+        Assert.Contains("scene: Splash", Do("wait 1.48"));
+        Assert.Contains("scene: Menu", Do("wait 0.02"));
+    }
+
+    [Fact]
+    public void MenuShowsTheSavedScores()
+    {
+        Assert.Contains("texts: HighScore: High Score: 0 | LastScore: Last Score: 0", Do("wait 1.5"));
+        PlayerPrefs.SetFloat("HighScore", 9000);
+        PlayerPrefs.SetFloat("LastScore", 1200);
+        Program.Start();
+        Assert.Contains("texts: HighScore: High Score: 9000 | LastScore: Last Score: 1200", Do("wait 1.5"));
+    }
+
+    [Fact]
+    public void NewGameFromTheMenuOrTheHudStartsWithThreeLives()
+    {
+        Do("wait 1.5");
+        var report = Do("Menu StartNewGame");
+        Assert.Contains("scene: GameScene", report);
+        Assert.Contains("Life: 3", report);
+        PlayerPrefs.SetInt("Life", 1);
+        Do("HUD StartNewGame");
+        Assert.Equal("3", Label("Life"));
+    }
+
+    [Fact]
+    public void SettingsAndInfoPanelsOpenAndClose()
+    {
+        Do("wait 1.5");
+        Assert.Contains("sounds: btnsettings", Do("Menu OnClickSettings"));
+        Assert.True(Flag("SettingsPanel", "SettingsOn"));
+        Do("Menu OnClickCloseSettings");
+        Assert.False(Flag("SettingsPanel", "SettingsOn"));
+        Do("Menu OnClickInfo");
+        Assert.True(Flag("InfoPanel", "InfoOn"));
+        Do("Menu OnClickCloseInfo");
+        Assert.False(Flag("InfoPanel", "InfoOn"));
+        Do("Menu StartNewGame");
+        Do("HUD OnClickSettings");
+        Assert.True(Flag("SettingsPanel", "SettingsOn"));
+        Do("HUD OnClickCloseSettings");
+        Assert.False(Flag("SettingsPanel", "SettingsOn"));
+    }
+
+    [Fact]
+    public void LinksOpenTheirAddressesAndQuitQuits()
+    {
+        Do("wait 1.5");
+        foreach (var link in new[] { "Instagram", "FreeSound", "Music", "SFX", "SFX1", "SFX2", "SFX3", "Email" })
+        {
+            Do("Menu " + link);
+        }
+        Do("Menu StartNewGame");
+        Do("HUD Instagram");
+        Do("HUD PlayMarket");
+        var opened = device.ToString().Split('\n').Where(l => l.StartsWith("[device] opens ")).Select(l => l.Substring(15).Trim());
+        Assert.Equal(new[]
+        {
+            "https://www.instagram.com/examplestudio/",
+            "https://freesound.org/",
+            "https://freesound.org/people/sound_author1/",
+            "https://freesound.org/people/sound_author2/",
+            "https://freesound.org/people/sound_author3/sounds/349182/",
+            "https://freesound.org/people/sound_author4/sounds/137490/",
+            "https://freesound.org/people/sound_author5/sounds/204020/",
+            "mailto:studio@mail.example",
+            "https://www.instagram.com/examplestudio/",
+            "https://play.google.com/store/apps/details?id=com.examplestudio.shooterdemo"
+        }, opened);
+        Do("HUD StartMenu");
+        var quits = false;
+        Application.quitting += () => quits = true;
+        Assert.Contains("sounds: btnnorm", Do("Menu QuitGame"));
+        Assert.True(quits);
+    }
+
+    [Fact]
+    public void VolumesAreSetAndRestoredAndAShotVibratesOnlyWhileVibrationIsOn()
+    {
+        Do("wait 1.5");
+        Do("slide MusicSlider -20");
+        Do("slide SFXSlider -10");
+        Assert.Equal(-20f, Mixer("Music", "MusicVolume"));
+        Assert.Equal(-10f, Mixer("SFX", "SFXVolume"));
+        Do("toggle VibroToggle");
+        Do("Menu StartNewGame");
+        Do("HUD OkBTN");
+        Assert.Equal(-20f, Mixer("Music", "MusicVolume"));
+        Assert.Equal(-10f, Mixer("SFX", "SFXVolume"));
+        Assert.True(Obj("VibroToggle").GetComponent<Toggle>().isOn);
+        Do("Player FireBottomDown");
+        Assert.Contains("[device] vibrates", device.ToString());
+        Do("toggle VibroToggle");
+        Assert.Equal(0, PlayerPrefs.GetInt("Vibro"));
+        var before = device.ToString().Length;
+        Do("Player FireBottomDown");
+        Assert.DoesNotContain("[device] vibrates", device.ToString().Substring(before));
+    }
+
+    [Fact]
+    public void RunningMovesTheHeroEachStepWithStepsAndTheCameraLeadsTheWayItFaces()
+    {
+        Play();
+        Assert.Contains("(steps)", Do("Player RightBottonDown"));
+        Do("wait 1");
+        Assert.DoesNotContain("(steps)", Do("Player Stop"));
+        AssertAt(5f, 0f, Obj("Player"));
+        Do("wait 3");
+        AssertAt(5f, 0f, Obj("Player"));
+        Assert.Equal(7f, Obj("Camera").transform.position.x, 1);
+        Do("Player LeftBottonDown");
+        Do("wait 2");
+        Do("Player Stop");
+        Do("wait 3");
+        AssertAt(-5f, 0f, Obj("Player"));
+        Assert.Equal(-7f, Obj("Camera").transform.position.x, 1);
+    }
+
+    [Fact]
+    public void FireShootsOneBulletAPressTheWayTheHeroAims()
+    {
+        Play();
+        var hero = Obj("Player").GetComponent<PlayerController>();
+        var body = Obj("Player").GetComponent<Rigidbody2D>();
+        Do("Player RightBottonDown");
+        Do("Player FireBottomDown");
+        Do("Player Stop");
+        Do("leave Player Ground");
+        Do("Player FireBottomDown");
+        Do("touch Player Ground");
+        Assert.False(Shown("Bullet"));
+        Assert.Contains("sounds: shot", Do("Player FireBottomDown"));
+        Do("wait 0.1");
+        Assert.Single(Engine.objects, o => o.name == "Bullet");
+        AssertAt(5.5f, 0.28f, Obj("Bullet"));
+        Assert.Equal(5, hero.bullets);
+        Assert.False(Shown("gilse6"));
+        Assert.Equal(-1f, body.velocity.x);
+        AssertAt(5.1f, 5.28f, Shot("UpBottomDown"));
+        AssertAt(5.1f, -4.72f, Shot("DownBottomDown"));
+        Do("Player LeftBottonDown");
+        Do("Player Stop");
+        AssertAt(-5.5f, 0.28f, Shot());
+        AssertAt(-5.1f, 5.28f, Shot("UpBottomDown"));
+        AssertAt(-5.1f, -4.72f, Shot("DownBottomDown"));
+        Assert.Equal(0f, body.velocity.x);
+        Assert.False(Shown("gilse1"));
+        Assert.True(Flag("Magazine", "empty"));
+        Do("wait 0.35");
+        Assert.Contains("sounds: nobullets", Do("Player FireBottomDown"));
+        Assert.False(Shown("Bullet"));
+    }
+
+    [Fact]
+    public void ReloadWhileHeldAddsARoundEachStepUpToSixButNotWhileRunningOrAiming()
+    {
+        Play();
+        var hero = Obj("Player").GetComponent<PlayerController>();
+        Do("Player FireBottomDown");
+        Do("Player FireBottomDown");
+        Do("Player FireBottomDown");
+        Do("Player RightBottonDown");
+        Do("Player OnBottomReLoad");
+        Do("wait 1");
+        Do("Player Stop");
+        Do("Player UpBottomDown");
+        Do("wait 1");
+        Assert.Equal(3, hero.bullets);
+        Do("Player Stop");
+        Do("wait 0.44");
+        Assert.Equal(3, hero.bullets);
+        Do("wait 0.06");
+        Assert.Equal(4, hero.bullets);
+        Assert.True(Shown("gilse4"));
+        Do("wait 3");
+        Assert.Equal(6, hero.bullets);
+        Assert.True(Shown("gilse6"));
+    }
+
+    [Fact]
+    public void JumpOnlyFromTheGroundAndClimbAStair()
+    {
+        Play();
+        var body = Obj("Player").GetComponent<Rigidbody2D>();
+        Assert.Contains("sounds: jump", Do("Player OnClickJump"));
+        Assert.Equal(5f, body.velocity.y);
+        Do("leave Player Ground");
+        Assert.DoesNotContain("jump", Do("Player OnClickJump"));
+        Assert.Equal(5f, body.velocity.y);
+        Do("touch Player Stair");
+        Assert.DoesNotContain("jump", Do("Player OnClickJump"));
+        Do("wait 1");
+        AssertAt(0f, 3.75f, Obj("Player"));
+        Assert.Equal(5f, body.velocity.y);
+    }
+
+    [Fact]
+    public void BulletGoesOnHittingAnEnemyOrTheGroundOnLeavingBulletEndOrAfterItsTime()
+    {
+        Play();
+        Do("Player FireBottomDown");
+        Do("touch Bullet Wall");
+        Do("wait 0.34");
+        Assert.True(Shown("Bullet"));
+        Do("wait 0.02");
+        Assert.False(Shown("Bullet"));
+        foreach (var end in new[] { "touch Bullet Enemy", "touch Bullet Ground", "leave Bullet BulletEnd" })
+        {
+            Do("Player FireBottomDown");
+            Do(end);
+            Assert.False(Shown("Bullet"));
+        }
+    }
+
+    [Fact]
+    public void WalkingEnemyStartsNearTheHeroTurnsAtAWallBleedsAndDiesOnTheSecondHit()
+    {
+        Play();
+        var enemy = Obj("Enemy");
+        var speed = enemy.GetComponent<EnemyController1>().speedX;
+        Do("wait 1");
+        AssertAt(20f, 0f, enemy);
+        Do("Player RightBottonDown");
+        Do("wait 1.2");
+        Do("Player Stop");
+        var x = enemy.transform.position.x;
+        Do("wait 0.1");
+        Assert.Equal(x + 5 * speed, enemy.transform.position.x, 3);
+        Do("touch Enemy Wall");
+        Do("wait 0.1");
+        Assert.Equal(x, enemy.transform.position.x, 3);
+        Do("Player FireBottomDown");
+        Do("touch Enemy Bullet");
+        Assert.True(Shown("EnemyBleeding"));
+        Do("wait 0.5");
+        Assert.False(Shown("EnemyBleeding"));
+        Assert.True(Shown("Enemy"));
+        Do("Player FireBottomDown");
+        Assert.Contains("sounds: enemyDead3", Do("touch Enemy Bullet") + Do("wait 0.02"));
+        Do("wait 1.1");
+        Assert.False(Shown("Enemy"));
+        Assert.Equal("250", Label("Score"));
+        Assert.True(Shown("bloodL"));
+        Assert.False(Shown("bloodR"));
+        Assert.Equal("Enemy", Obj("WallBlood").GetComponent<Renderer>().sortingLayerName);
+        Assert.Equal(1, Obj("WallBlood").GetComponent<Renderer>().sortingOrder);
+
+        Do("HUD StartNewGame");
+        Do("HUD OkBTN");
+        Do("Player RightBottonDown");
+        Do("wait 1.2");
+        Do("Player LeftBottonDown");
+        Do("Player Stop");
+        Kill("Enemy");
+        Assert.True(Shown("bloodR"));
+        Assert.False(Shown("bloodL"));
+    }
+
+    [Fact]
+    public void KnifeThrowerThrowsTheWayItWalksDiesOnTheSecondHitAndItsKnifeKills()
+    {
+        Play();
+        var thrower = Obj("KnifeEnemy").GetComponent<EnemyController2>();
+        var knife = thrower.speedX > 0 ? "KnifeR" : "KnifeL";
+        Do("wait 3.2");
+        Assert.False(Shown(knife));
+        Do("wait 0.04");
+        var x = Obj(knife).transform.position.x;
+        Do("wait 0.1");
+        Assert.Equal(x + (thrower.speedX > 0 ? 1f : -1f), Obj(knife).transform.position.x, 3);
+        Kill("KnifeEnemy");
+        Assert.False(Shown("KnifeEnemy"));
+        Assert.Equal("250", Label("Score"));
+        Do("touch Player " + knife);
+        Assert.False(Shown(knife));
+        Assert.True(Shown("deadFromKnife"));
+        Assert.True(Flag("Player", "KnifeMurder"));
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void DeathCostsALifeAndTheLastOneEndsTheGame()
+    {
+        Play();
+        Do("touch Player Enemy");
+        Assert.True(Shown("deadFromSaw"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("Life: 2", Do("wait 1.6"));
+        Do("touch Player Enemy");
+        Assert.Contains("Life: 1", Do("wait 1.6"));
+        Assert.False(Shown("GameOverPanel"));
+        Do("touch Player KnifeEnemy");
+        Do("wait 1.6");
+        Assert.Equal("0", Label("Life"));
+        Assert.True(Shown("GameOverPanel"));
+        Assert.Contains("banner removed", device.ToString());
+        Do("HUD OnClickPause");
+        Assert.False(Flag("PausePanel", "paused"));
+    }
+
+    [Fact]
+    public void BoxBreaksOnABulletAndIsGoneASecondLater()
+    {
+        Play();
+        Do("Player FireBottomDown");
+        Assert.Contains("sounds: boxbreak", Do("touch Box Bullet"));
+        Assert.True(Obj("Box").GetComponent<Animator>().enabled);
+        Do("wait 0.98");
+        Assert.True(Shown("Box"));
+        Do("wait 0.02");
+        Assert.False(Shown("Box"));
+    }
+
+    [Fact]
+    public void CoinIsWorthFiveHundredPoints()
+    {
+        Play();
+        Assert.Contains("sounds: coin_collect", Do("touch Coin Player"));
+        Assert.False(Shown("Coin"));
+        Do("wait 0.02");
+        Assert.Equal("500", Label("Score"));
+    }
+
+    [Fact]
+    public void UpAtADoorRevealsItsCoinAndAwayFromItDoesNothing()
+    {
+        Play();
+        Do("Player UpBottomDown");
+        Do("wait 0.1");
+        Do("Player Stop");
+        Assert.True(Shown("DoorClosed"));
+        Assert.False(Shown("DoorCoin"));
+        Do("touch Door Player");
+        Do("Player UpBottomDown");
+        Do("wait 0.02");
+        Assert.False(Shown("DoorClosed"));
+        Assert.True(Shown("DoorCoin"));
+    }
+
+    [Fact]
+    public void ExitShowsTheLevelEndBonusesAndSavesANewHighScore()
+    {
+        Play();
+        Do("touch Coin Player");
+        Do("touch Exit Player");
+        Do("Player UpBottomDown");
+        Do("wait 1.04");
+        Assert.True(Shown("LevelEndPanel"));
+        Assert.Equal("Time Bonus: 59898", Label("TimeBonus"));
+        Assert.Equal("Life Bonus: 3000", Label("LifeBonus"));
+        Assert.Equal("NEW HIGH SCORE:  63398 !!!", Label("Yourscore"));
+        Assert.Equal(0f, Time.timeScale);
+        Do("HUD StartMenu");
+        Assert.Contains("High Score: 63398", Do("wait 0.02"));
+
+        Do("Menu StartNewGame");
+        Do("HUD OkBTN");
+        Do("touch Exit Player");
+        Do("Player UpBottomDown");
+        Do("wait 1.04");
+        Assert.Equal("YOUR SCORE:  62898", Label("Yourscore"));
+        Do("HUD StartMenu");
+        Assert.Contains("High Score: 63398 | LastScore: Last Score: 62898", Do("wait 0.02"));
+    }
+
+    [Fact]
+    public void HudShowsTheClockAndTheScore()
+    {
+        Play();
+        Do("wait 9.6");
+        Assert.Equal("0:10", Label("PlayTime"));
+        Do("wait 54.4");
+        Assert.Equal("1:04", Label("PlayTime"));
+        Do("touch Coin Player");
+        Do("wait 0.02");
+        Assert.Equal("500", Label("Score"));
+    }
+
+    [Fact]
+    public void PauseAndResumeStopAndRestartTheGame()
+    {
+        Play();
+        Do("Player RightBottonDown");
+        Do("HUD OnClickPause");
+        Assert.True(Flag("PausePanel", "paused"));
+        Do("wait 1");
+        AssertAt(0f, 0f, Obj("Player"));
+        Assert.Equal("0:00", Label("PlayTime"));
+        Do("HUD OnClickPause");
+        Assert.False(Flag("PausePanel", "paused"));
+        Do("wait 1");
+        AssertAt(5f, 0f, Obj("Player"));
+        Do("HUD OnClickPause");
+        Do("HUD OnClickResume");
+        Assert.False(Flag("PausePanel", "paused"));
+        Do("wait 1");
+        AssertAt(10f, 0f, Obj("Player"));
+    }
+
+    [Fact]
+    public void HowToPlayPanelStopsTimeUntilOkAndOnceTickedStaysAway()
+    {
+        Do("wait 1.5");
+        Assert.Contains("on HTPPanel", Do("Menu StartNewGame"));
+        Do("Player RightBottonDown");
+        Do("wait 1");
+        AssertAt(0f, 0f, Obj("Player"));
+        Do("toggle HTPToggle");
+        Do("HUD OkBTN");
+        Assert.False(Shown("HTPPanel"));
+        Do("wait 1");
+        AssertAt(5f, 0f, Obj("Player"));
+        Do("HUD StartNewGame");
+        Assert.False(Shown("HTPPanel"));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ResetClearsTheSavedDataAndTheMenuButtonGoesBack()
+    {
+        Play();
+        Do("slide MusicSlider -20");
+        Do("HUD ResetPP");
+        Assert.Equal(0f, PlayerPrefs.GetFloat("VolumeValueMusic"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Life"));
+        Assert.Contains("scene: Menu", Do("HUD StartMenu"));
+        Assert.Contains("banner removed", device.ToString());
+    }
+
+    [Fact]
+    public void SceneStartSetsTheButtonThresholdTheParticleLayerAndTheCamera()
+    {
+        Do("wait 1.5");
+        Assert.Equal(0.5f, Obj("PlayButton").GetComponent<Image>().alphaHitTestMinimumThreshold);
+        CameraFollow.faceLeft = false;
+        Do("Menu StartNewGame");
+        Assert.Equal("Player", Obj("Particles").GetComponent<Renderer>().sortingLayerName);
+        Assert.Equal(-1, Obj("Particles").GetComponent<Renderer>().sortingOrder);
+        AssertAt(2f, 1f, Obj("Camera"));
+    }
+}
