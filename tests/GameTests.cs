@@ -327,9 +327,11 @@ public class GameTests
         var x = enemy.transform.position.x;
         Do("wait 0.1");
         Assert.Equal(x + 5 * speed, enemy.transform.position.x, 3);
+        Assert.Equal(speed > 0, Flag("Enemy", "GoRight"));
         Do("touch Enemy Wall");
         Do("wait 0.1");
         Assert.Equal(x, enemy.transform.position.x, 3);
+        Assert.Equal(speed < 0, Flag("Enemy", "GoRight"));
         Do("Player FireBottomDown");
         Do("touch Enemy Bullet");
         Assert.True(Shown("EnemyBleeding"));
@@ -338,11 +340,16 @@ public class GameTests
         Assert.True(Shown("Enemy"));
         Do("Player FireBottomDown");
         Assert.Contains("sounds: enemyDead3", Do("touch Enemy Bullet") + Do("wait 0.02"));
-        Do("wait 1.1");
+        x = enemy.transform.position.x;
+        Do("wait 0.5");
+        Assert.Equal(x, enemy.transform.position.x);
+        Assert.True(Flag("Enemy", "IsDead"));
+        Do("wait 0.6");
         Assert.False(Shown("Enemy"));
         Assert.Equal("250", Label("Score"));
         Assert.True(Shown("bloodL"));
         Assert.False(Shown("bloodR"));
+        Assert.Single(Engine.objects, o => o.name == "WallBlood");
         Assert.Equal("Enemy", Obj("WallBlood").GetComponent<Renderer>().sortingLayerName);
         Assert.Equal(1, Obj("WallBlood").GetComponent<Renderer>().sortingOrder);
 
@@ -358,25 +365,53 @@ public class GameTests
     }
 
     [Fact]
-    public void KnifeThrowerThrowsTheWayItWalksDiesOnTheSecondHitAndItsKnifeKills()
+    public void KnifeThrowerWalksTurnsThrowsTheWayItWalksBleedsAndDiesAndItsKnifeKills()
     {
         Play();
-        var thrower = Obj("KnifeEnemy").GetComponent<EnemyController2>();
-        var knife = thrower.speedX > 0 ? "KnifeR" : "KnifeL";
-        Do("wait 3.2");
+        var thrower = Obj("KnifeEnemy");
+        var speed = thrower.GetComponent<EnemyController2>().speedX;
+        var x = thrower.transform.position.x;
+        Do("wait 0.1");
+        Assert.Equal(x + 5 * speed, thrower.transform.position.x, 3);
+        Do("touch KnifeEnemy Wall");
+        Do("wait 0.02");
+        Assert.Equal(speed < 0, Flag("KnifeEnemy", "GoRight"));
+        var knife = speed < 0 ? "KnifeR" : "KnifeL";
+        Do("wait 3.08");
         Assert.False(Shown(knife));
         Do("wait 0.04");
-        var x = Obj(knife).transform.position.x;
+        x = Obj(knife).transform.position.x;
         Do("wait 0.1");
-        Assert.Equal(x + (thrower.speedX > 0 ? 1f : -1f), Obj(knife).transform.position.x, 3);
-        Kill("KnifeEnemy");
-        Assert.False(Shown("KnifeEnemy"));
-        Assert.Equal("250", Label("Score"));
+        Assert.Equal(x + (speed < 0 ? 1f : -1f), Obj(knife).transform.position.x, 3);
+        Do("wait 1.86");
+        Assert.True(Shown(knife));
+        Do("wait 0.04");
+        Assert.False(Shown(knife));
+        Do("wait 1.3");
         Do("touch Player " + knife);
         Assert.False(Shown(knife));
         Assert.True(Shown("deadFromKnife"));
         Assert.True(Flag("Player", "KnifeMurder"));
         Assert.Equal(0f, Time.timeScale);
+
+        Do("wait 1.6");
+        Do("HUD OkBTN");
+        Do("Player FireBottomDown");
+        Do("touch KnifeEnemy Bullet");
+        Do("wait 4.4");
+        Assert.True(Shown("KnifeEnemyBleeding"));
+        Do("wait 0.2");
+        Assert.False(Shown("KnifeEnemyBleeding"));
+        Do("Player FireBottomDown");
+        Do("touch KnifeEnemy Bullet");
+        Do("wait 0.02");
+        x = Obj("KnifeEnemy").transform.position.x;
+        Do("wait 0.5");
+        Assert.Equal(x, Obj("KnifeEnemy").transform.position.x);
+        Assert.True(Flag("KnifeEnemy", "IsDead2"));
+        Do("wait 0.6");
+        Assert.False(Shown("KnifeEnemy"));
+        Assert.Equal("250", Label("Score"));
     }
 
     [Fact]
@@ -406,6 +441,8 @@ public class GameTests
         Do("Player FireBottomDown");
         Assert.Contains("sounds: boxbreak", Do("touch Box Bullet"));
         Assert.True(Obj("Box").GetComponent<Animator>().enabled);
+        Do("Player FireBottomDown");
+        Assert.DoesNotContain("boxbreak", Do("touch Box Bullet"));
         Do("wait 0.98");
         Assert.True(Shown("Box"));
         Do("wait 0.02");
@@ -426,6 +463,8 @@ public class GameTests
     public void UpAtADoorRevealsItsCoinAndAwayFromItDoesNothing()
     {
         Play();
+        Do("touch Door Player");
+        Do("leave Door Player");
         Do("Player UpBottomDown");
         Do("wait 0.1");
         Do("Player Stop");
@@ -436,23 +475,34 @@ public class GameTests
         Do("wait 0.02");
         Assert.False(Shown("DoorClosed"));
         Assert.True(Shown("DoorCoin"));
+        Do("touch DoorCoin Player");
+        Do("wait 0.1");
+        Assert.False(Shown("DoorCoin"));
+        Assert.Equal("500", Label("Score"));
     }
 
     [Fact]
     public void ExitShowsTheLevelEndBonusesAndSavesANewHighScore()
     {
         Play();
+        Do("touch Exit Player");
+        Do("leave Exit Player");
+        Do("Player UpBottomDown");
+        Do("wait 1.1");
+        Do("Player Stop");
+        Assert.False(Shown("LevelEndPanel"));
         Do("touch Coin Player");
         Do("touch Exit Player");
         Do("Player UpBottomDown");
         Do("wait 1.04");
+        Assert.False(Shown("ExitClosed"));
         Assert.True(Shown("LevelEndPanel"));
-        Assert.Equal("Time Bonus: 59898", Label("TimeBonus"));
+        Assert.Equal("Time Bonus: 59788", Label("TimeBonus"));
         Assert.Equal("Life Bonus: 3000", Label("LifeBonus"));
-        Assert.Equal("NEW HIGH SCORE:  63398 !!!", Label("Yourscore"));
+        Assert.Equal("NEW HIGH SCORE:  63288 !!!", Label("Yourscore"));
         Assert.Equal(0f, Time.timeScale);
         Do("HUD StartMenu");
-        Assert.Contains("High Score: 63398", Do("wait 0.02"));
+        Assert.Contains("High Score: 63288", Do("wait 0.02"));
 
         Do("Menu StartNewGame");
         Do("HUD OkBTN");
@@ -461,7 +511,7 @@ public class GameTests
         Do("wait 1.04");
         Assert.Equal("YOUR SCORE:  62898", Label("Yourscore"));
         Do("HUD StartMenu");
-        Assert.Contains("High Score: 63398 | LastScore: Last Score: 62898", Do("wait 0.02"));
+        Assert.Contains("High Score: 63288 | LastScore: Last Score: 62898", Do("wait 0.02"));
     }
 
     [Fact]
@@ -538,5 +588,11 @@ public class GameTests
         Assert.Equal("Player", Obj("Particles").GetComponent<Renderer>().sortingLayerName);
         Assert.Equal(-1, Obj("Particles").GetComponent<Renderer>().sortingOrder);
         AssertAt(2f, 1f, Obj("Camera"));
+        Do("HUD OkBTN");
+        Do("Player LeftBottonDown");
+        Do("Player Stop");
+        Do("wait 0.02");
+        Do("HUD StartNewGame");
+        AssertAt(-2f, 1f, Obj("Camera"));
     }
 }
