@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;
@@ -9,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// The engine's state is static, so these tests run one after another, each from cleared
-/// PlayerPrefs and a new launch.
+/// PlayerPrefs and a new launch, with the scripts' static fields as a new process has them.
 /// </summary>
 public class GameTests
 {
@@ -20,6 +21,12 @@ public class GameTests
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1f;
         Console.SetOut(device);
+        var statics = typeof(PlayerController).Assembly.GetTypes()
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic));
+        foreach (var field in statics.Where(f => !f.IsInitOnly && !f.IsLiteral))
+        {
+            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+        }
         Program.Start();
     }
 
@@ -72,16 +79,21 @@ public class GameTests
     }
 
     /// <summary>
-    /// Presses the aim buttons and fire, lets the bullet fly five physics steps and lets go.
+    /// Presses the aim buttons and fire, with that muzzle flash and the shot sound, lets the
+    /// bullet fly five physics steps and lets go.
     /// </summary>
-    static GameObject Shot(params string[] aim)
+    static GameObject Shot(string flash, params string[] aim)
     {
         foreach (var button in aim)
         {
             Do("Player " + button);
         }
-        Do("Player FireBottomDown");
+        var report = Do("Player FireBottomDown");
+        Assert.Contains("on " + flash, report);
+        Assert.Contains("sounds: shot", report);
         Do("wait 0.1");
+        Do("Player StopFiere");
+        Assert.False(Shown(flash));
         Do("Player Stop");
         return Obj("Bullet");
     }
@@ -116,11 +128,17 @@ public class GameTests
     public void NewGameFromTheMenuOrTheHudStartsWithThreeLives()
     {
         Do("wait 1.5");
+        var sounds = Obj("SoundManager").GetComponents<AudioSource>();
         var report = Do("Menu StartNewGame");
+        Assert.True(sounds[(int)Clip.btnnorm].isPlaying);
         Assert.Contains("scene: GameScene", report);
         Assert.Contains("Life: 3", report);
+        Do("HUD OkBTN");
         PlayerPrefs.SetInt("Life", 1);
+        sounds = Obj("SoundManager").GetComponents<AudioSource>();
         Do("HUD StartNewGame");
+        Assert.True(sounds[(int)Clip.btnnorm].isPlaying);
+        Assert.True(Shown("HTPPanel"));
         Assert.Equal("3", Label("Life"));
     }
 
@@ -130,16 +148,16 @@ public class GameTests
         Do("wait 1.5");
         Assert.Contains("sounds: btnsettings", Do("Menu OnClickSettings"));
         Assert.True(Flag("SettingsPanel", "SettingsOn"));
-        Do("Menu OnClickCloseSettings");
+        Assert.Contains("sounds: btnsettings", Do("Menu OnClickCloseSettings"));
         Assert.False(Flag("SettingsPanel", "SettingsOn"));
-        Do("Menu OnClickInfo");
+        Assert.Contains("sounds: btnsettings", Do("Menu OnClickInfo"));
         Assert.True(Flag("InfoPanel", "InfoOn"));
-        Do("Menu OnClickCloseInfo");
+        Assert.Contains("sounds: btnsettings", Do("Menu OnClickCloseInfo"));
         Assert.False(Flag("InfoPanel", "InfoOn"));
         Do("Menu StartNewGame");
-        Do("HUD OnClickSettings");
+        Assert.Contains("sounds: btnsettings", Do("HUD OnClickSettings"));
         Assert.True(Flag("SettingsPanel", "SettingsOn"));
-        Do("HUD OnClickCloseSettings");
+        Assert.Contains("sounds: btnsettings", Do("HUD OnClickCloseSettings"));
         Assert.False(Flag("SettingsPanel", "SettingsOn"));
     }
 
@@ -202,19 +220,23 @@ public class GameTests
     public void RunningMovesTheHeroEachStepWithStepsAndTheCameraLeadsTheWayItFaces()
     {
         Play();
-        Assert.Contains("(steps)", Do("Player RightBottonDown"));
+        Assert.Contains("(steps)", Do("Player LeftBottonDown"));
         Do("wait 1");
+        Assert.True(Flag("Player", "runLeft"));
         Assert.DoesNotContain("(steps)", Do("Player Stop"));
-        AssertAt(5f, 0f, Obj("Player"));
-        Do("wait 3");
-        AssertAt(5f, 0f, Obj("Player"));
-        Assert.Equal(7f, Obj("Camera").transform.position.x, 1);
-        Do("Player LeftBottonDown");
-        Do("wait 2");
-        Do("Player Stop");
+        AssertAt(-5f, 0f, Obj("Player"));
         Do("wait 3");
         AssertAt(-5f, 0f, Obj("Player"));
         Assert.Equal(-7f, Obj("Camera").transform.position.x, 1);
+        Do("Player RightBottonDown");
+        Do("wait 2");
+        Assert.True(Flag("Player", "runright"));
+        Do("Player Stop");
+        Do("wait 0.02");
+        Assert.False(Flag("Player", "runright"));
+        Do("wait 3");
+        AssertAt(5f, 0f, Obj("Player"));
+        Assert.Equal(7f, Obj("Camera").transform.position.x, 1);
     }
 
     [Fact]
@@ -226,25 +248,30 @@ public class GameTests
         Do("Player RightBottonDown");
         Do("Player FireBottomDown");
         Do("Player Stop");
+        Do("Player LeftBottonDown");
+        Do("Player FireBottomDown");
+        Do("Player RightBottonDown");
+        Do("Player Stop");
         Do("leave Player Ground");
         Do("Player FireBottomDown");
         Do("touch Player Ground");
         Assert.False(Shown("Bullet"));
-        Assert.Contains("sounds: shot", Do("Player FireBottomDown"));
-        Do("wait 0.1");
+        AssertAt(5.1f, 5.28f, Shot("fUpRight", "UpBottomDown"));
         Assert.Single(Engine.objects, o => o.name == "Bullet");
-        AssertAt(5.5f, 0.28f, Obj("Bullet"));
         Assert.Equal(5, hero.bullets);
         Assert.False(Shown("gilse6"));
         Assert.Equal(-1f, body.velocity.x);
-        AssertAt(5.1f, 5.28f, Shot("UpBottomDown"));
-        AssertAt(5.1f, -4.72f, Shot("DownBottomDown"));
-        Do("Player LeftBottonDown");
-        Do("Player Stop");
-        AssertAt(-5.5f, 0.28f, Shot());
-        AssertAt(-5.1f, 5.28f, Shot("UpBottomDown"));
-        AssertAt(-5.1f, -4.72f, Shot("DownBottomDown"));
+        AssertAt(-5.5f, 0.28f, Shot("fLeft", "LeftBottonDown", "Stop"));
+        Assert.True(Flag("Player", "FireLeft"));
         Assert.Equal(0f, body.velocity.x);
+        AssertAt(5.1f, -4.72f, Shot("fDownRight", "RightBottonDown", "Stop", "DownBottomDown"));
+        AssertAt(-5.1f, 5.28f, Shot("fUpLeft", "LeftBottonDown", "Stop", "UpBottomDown"));
+        AssertAt(5.5f, 0.28f, Shot("fRight", "RightBottonDown", "Stop"));
+        Assert.True(Flag("Player", "FireRight"));
+        AssertAt(-5.1f, -4.72f, Shot("fDownLeft", "LeftBottonDown", "Stop", "DownBottomDown"));
+        Assert.Equal(0f, body.velocity.x);
+        Do("wait 0.5");
+        Assert.False(Flag("Player", "FireRight") || Flag("Player", "FireLeft"));
         Assert.False(Shown("gilse1"));
         Assert.True(Flag("Magazine", "empty"));
         Do("wait 0.35");
@@ -417,11 +444,14 @@ public class GameTests
     [Fact]
     public void DeathCostsALifeAndTheLastOneEndsTheGame()
     {
+        PlayerPrefs.SetInt("HTPPanel", 1);
         Play();
         Do("touch Player Enemy");
         Assert.True(Shown("deadFromSaw"));
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("Life: 2", Do("wait 1.6"));
+        Assert.False(Shown("deadFromSaw"));
+        Assert.Equal(1f, Time.timeScale);
         Do("touch Player Enemy");
         Assert.Contains("Life: 1", Do("wait 1.6"));
         Assert.False(Shown("GameOverPanel"));
@@ -500,6 +530,8 @@ public class GameTests
         Assert.Equal("Time Bonus: 59788", Label("TimeBonus"));
         Assert.Equal("Life Bonus: 3000", Label("LifeBonus"));
         Assert.Equal("NEW HIGH SCORE:  63288 !!!", Label("Yourscore"));
+        Assert.Equal("Your Time:  0:2", Label("YourTime"));
+        Assert.Contains("[ads] banner removed", device.ToString());
         Assert.Equal(0f, Time.timeScale);
         Do("HUD StartMenu");
         Assert.Contains("High Score: 63288", Do("wait 0.02"));
@@ -532,7 +564,7 @@ public class GameTests
     {
         Play();
         Do("Player RightBottonDown");
-        Do("HUD OnClickPause");
+        Assert.Contains("sounds: btnsettings", Do("HUD OnClickPause"));
         Assert.True(Flag("PausePanel", "paused"));
         Do("wait 1");
         AssertAt(0f, 0f, Obj("Player"));
@@ -542,10 +574,13 @@ public class GameTests
         Do("wait 1");
         AssertAt(5f, 0f, Obj("Player"));
         Do("HUD OnClickPause");
-        Do("HUD OnClickResume");
+        Assert.True(Flag("PausePanel", "paused"));
+        Assert.Contains("sounds: btnsettings", Do("HUD OnClickResume"));
         Assert.False(Flag("PausePanel", "paused"));
         Do("wait 1");
         AssertAt(10f, 0f, Obj("Player"));
+        Do("HUD OnClickPause");
+        Assert.True(Flag("PausePanel", "paused"));
     }
 
     [Fact]
@@ -556,6 +591,9 @@ public class GameTests
         Do("Player RightBottonDown");
         Do("wait 1");
         AssertAt(0f, 0f, Obj("Player"));
+        Do("toggle HTPToggle");
+        Do("toggle HTPToggle");
+        Assert.Equal(0, PlayerPrefs.GetInt("HTPPanel"));
         Do("toggle HTPToggle");
         Do("HUD OkBTN");
         Assert.False(Shown("HTPPanel"));
@@ -575,7 +613,8 @@ public class GameTests
         Assert.Equal(0f, PlayerPrefs.GetFloat("VolumeValueMusic"));
         Assert.Equal(0, PlayerPrefs.GetInt("Life"));
         Assert.Contains("scene: Menu", Do("HUD StartMenu"));
-        Assert.Contains("banner removed", device.ToString());
+        Assert.Contains("[ads] initialized", device.ToString());
+        Assert.Contains("[ads] banner removed", device.ToString());
     }
 
     [Fact]
@@ -583,7 +622,6 @@ public class GameTests
     {
         Do("wait 1.5");
         Assert.Equal(0.5f, Obj("PlayButton").GetComponent<Image>().alphaHitTestMinimumThreshold);
-        CameraFollow.faceLeft = false;
         Do("Menu StartNewGame");
         Assert.Equal("Player", Obj("Particles").GetComponent<Renderer>().sortingLayerName);
         Assert.Equal(-1, Obj("Particles").GetComponent<Renderer>().sortingOrder);
