@@ -72,10 +72,9 @@ namespace UnityEngine
         /// Takes a prefab and its children out of the scene: they get no Start or Update, and
         /// Instantiate copies them into it.
         /// </summary>
-        public static GameObject Prefab(GameObject prefab)
+        public static void Prefab(GameObject prefab)
         {
             objects.RemoveAll(o => Within(o, prefab));
-            return prefab;
         }
 
         static bool Within(GameObject o, GameObject root)

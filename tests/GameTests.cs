@@ -231,6 +231,7 @@ public class GameTests
         Do("Player RightBottonDown");
         Do("wait 2");
         Assert.True(Flag("Player", "runright"));
+        Assert.False(Flag("Player", "runLeft"));
         Do("Player Stop");
         Do("wait 0.02");
         Assert.False(Flag("Player", "runright"));
@@ -295,7 +296,7 @@ public class GameTests
         Do("wait 1");
         Assert.Equal(3, hero.bullets);
         Do("Player Stop");
-        Do("wait 0.44");
+        Assert.Contains("sounds: reload1", Do("wait 0.44"));
         Assert.Equal(3, hero.bullets);
         Do("wait 0.06");
         Assert.Equal(4, hero.bullets);
@@ -303,6 +304,10 @@ public class GameTests
         Do("wait 3");
         Assert.Equal(6, hero.bullets);
         Assert.True(Shown("gilse6"));
+        Do("Player OnBottomReLoadUp");
+        Do("Player FireBottomDown");
+        Do("wait 1");
+        Assert.Equal(5, hero.bullets);
     }
 
     [Fact]
@@ -316,10 +321,18 @@ public class GameTests
         Assert.DoesNotContain("jump", Do("Player OnClickJump"));
         Assert.Equal(5f, body.velocity.y);
         Do("touch Player Stair");
+        Assert.Contains("sounds: shot", Do("Player FireBottomDown"));
         Assert.DoesNotContain("jump", Do("Player OnClickJump"));
         Do("wait 1");
         AssertAt(0f, 3.75f, Obj("Player"));
         Assert.Equal(5f, body.velocity.y);
+        Do("Player OnClickJump");
+        Do("wait 0.2");
+        Do("Player UpStairStrop");
+        Do("wait 0.5");
+        AssertAt(0f, 5.25f, Obj("Player"));
+        Do("leave Player Stair");
+        Assert.Contains("sounds: jump", Do("Player OnClickJump"));
     }
 
     [Fact]
@@ -431,7 +444,7 @@ public class GameTests
         Assert.False(Shown("KnifeEnemyBleeding"));
         Do("Player FireBottomDown");
         Do("touch KnifeEnemy Bullet");
-        Do("wait 0.02");
+        Assert.Contains("sounds: enemyDead3", Do("wait 0.02"));
         x = Obj("KnifeEnemy").transform.position.x;
         Do("wait 0.5");
         Assert.Equal(x, Obj("KnifeEnemy").transform.position.x);
@@ -501,6 +514,8 @@ public class GameTests
         Assert.True(Shown("DoorClosed"));
         Assert.False(Shown("DoorCoin"));
         Do("touch Door Player");
+        Do("wait 0.02");
+        Assert.False(Shown("DoorCoin"));
         Do("Player UpBottomDown");
         Do("wait 0.02");
         Assert.False(Shown("DoorClosed"));
@@ -523,18 +538,20 @@ public class GameTests
         Assert.False(Shown("LevelEndPanel"));
         Do("touch Coin Player");
         Do("touch Exit Player");
+        Do("wait 0.02");
+        Assert.True(Shown("ExitClosed"));
         Do("Player UpBottomDown");
         Do("wait 1.04");
         Assert.False(Shown("ExitClosed"));
         Assert.True(Shown("LevelEndPanel"));
-        Assert.Equal("Time Bonus: 59788", Label("TimeBonus"));
+        Assert.Equal("Time Bonus: 59786", Label("TimeBonus"));
         Assert.Equal("Life Bonus: 3000", Label("LifeBonus"));
-        Assert.Equal("NEW HIGH SCORE:  63288 !!!", Label("Yourscore"));
+        Assert.Equal("NEW HIGH SCORE:  63286 !!!", Label("Yourscore"));
         Assert.Equal("Your Time:  0:2", Label("YourTime"));
         Assert.Contains("[ads] banner removed", device.ToString());
         Assert.Equal(0f, Time.timeScale);
         Do("HUD StartMenu");
-        Assert.Contains("High Score: 63288", Do("wait 0.02"));
+        Assert.Contains("High Score: 63286", Do("wait 0.02"));
 
         Do("Menu StartNewGame");
         Do("HUD OkBTN");
@@ -543,7 +560,7 @@ public class GameTests
         Do("wait 1.04");
         Assert.Equal("YOUR SCORE:  62898", Label("Yourscore"));
         Do("HUD StartMenu");
-        Assert.Contains("High Score: 63288 | LastScore: Last Score: 62898", Do("wait 0.02"));
+        Assert.Contains("High Score: 63286 | LastScore: Last Score: 62898", Do("wait 0.02"));
     }
 
     [Fact]
@@ -612,7 +629,9 @@ public class GameTests
         Do("HUD ResetPP");
         Assert.Equal(0f, PlayerPrefs.GetFloat("VolumeValueMusic"));
         Assert.Equal(0, PlayerPrefs.GetInt("Life"));
+        var sounds = Obj("SoundManager").GetComponents<AudioSource>();
         Assert.Contains("scene: Menu", Do("HUD StartMenu"));
+        Assert.True(sounds[(int)Clip.btnnorm].isPlaying);
         Assert.Contains("[ads] initialized", device.ToString());
         Assert.Contains("[ads] banner removed", device.ToString());
     }
