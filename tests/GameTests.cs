@@ -372,6 +372,9 @@ public class GameTests
         Do("wait 0.1");
         Assert.Equal(x, enemy.transform.position.x, 3);
         Assert.Equal(speed < 0, Flag("Enemy", "GoRight"));
+        Do("touch Enemy Wall");
+        Do("wait 0.02");
+        Assert.Equal(speed > 0, Flag("Enemy", "GoRight"));
         Do("Player FireBottomDown");
         Do("touch Enemy Bullet");
         Assert.True(Shown("EnemyBleeding"));
@@ -413,11 +416,14 @@ public class GameTests
         var x = thrower.transform.position.x;
         Do("wait 0.1");
         Assert.Equal(x + 5 * speed, thrower.transform.position.x, 3);
-        Do("touch KnifeEnemy Wall");
-        Do("wait 0.02");
-        Assert.Equal(speed < 0, Flag("KnifeEnemy", "GoRight"));
+        foreach (var goesRight in new[] { speed < 0, speed > 0, speed < 0 })
+        {
+            Do("touch KnifeEnemy Wall");
+            Do("wait 0.02");
+            Assert.Equal(goesRight, Flag("KnifeEnemy", "GoRight"));
+        }
         var knife = speed < 0 ? "KnifeR" : "KnifeL";
-        Do("wait 3.08");
+        Do("wait 3.04");
         Assert.False(Shown(knife));
         Do("wait 0.04");
         x = Obj(knife).transform.position.x;
@@ -451,6 +457,7 @@ public class GameTests
         Assert.True(Flag("KnifeEnemy", "IsDead2"));
         Do("wait 0.6");
         Assert.False(Shown("KnifeEnemy"));
+        Assert.Single(Engine.objects, o => o.name == "WallBlood");
         Assert.Equal("250", Label("Score"));
     }
 
