@@ -98,6 +98,21 @@ public class GameTests
         return Obj("Bullet");
     }
 
+    /// <summary>
+    /// The enemy walks its speed each physics step, and turns at a wall, back and again.
+    /// </summary>
+    static void WalksAndTurnsAtWalls(string enemy, float speed)
+    {
+        foreach (var way in new[] { 1, -1, 1 })
+        {
+            var x = Obj(enemy).transform.position.x;
+            Do("wait 0.1");
+            Assert.Equal(x + 5 * way * speed, Obj(enemy).transform.position.x, 3);
+            Assert.Equal(way * speed > 0, Flag(enemy, "GoRight"));
+            Do("touch " + enemy + " Wall");
+        }
+    }
+
     static void Kill(string enemy)
     {
         Do("Player FireBottomDown");
@@ -364,17 +379,7 @@ public class GameTests
         Do("Player RightBottonDown");
         Do("wait 1.2");
         Do("Player Stop");
-        var x = enemy.transform.position.x;
-        Do("wait 0.1");
-        Assert.Equal(x + 5 * speed, enemy.transform.position.x, 3);
-        Assert.Equal(speed > 0, Flag("Enemy", "GoRight"));
-        Do("touch Enemy Wall");
-        Do("wait 0.1");
-        Assert.Equal(x, enemy.transform.position.x, 3);
-        Assert.Equal(speed < 0, Flag("Enemy", "GoRight"));
-        Do("touch Enemy Wall");
-        Do("wait 0.02");
-        Assert.Equal(speed > 0, Flag("Enemy", "GoRight"));
+        WalksAndTurnsAtWalls("Enemy", speed);
         Do("Player FireBottomDown");
         Do("touch Enemy Bullet");
         Assert.True(Shown("EnemyBleeding"));
@@ -383,7 +388,7 @@ public class GameTests
         Assert.True(Shown("Enemy"));
         Do("Player FireBottomDown");
         Assert.Contains("sounds: enemyDead3", Do("touch Enemy Bullet") + Do("wait 0.02"));
-        x = enemy.transform.position.x;
+        var x = enemy.transform.position.x;
         Do("wait 0.5");
         Assert.Equal(x, enemy.transform.position.x);
         Assert.True(Flag("Enemy", "IsDead"));
@@ -413,20 +418,12 @@ public class GameTests
         Play();
         var thrower = Obj("KnifeEnemy");
         var speed = thrower.GetComponent<EnemyController2>().speedX;
-        var x = thrower.transform.position.x;
-        Do("wait 0.1");
-        Assert.Equal(x + 5 * speed, thrower.transform.position.x, 3);
-        foreach (var goesRight in new[] { speed < 0, speed > 0, speed < 0 })
-        {
-            Do("touch KnifeEnemy Wall");
-            Do("wait 0.02");
-            Assert.Equal(goesRight, Flag("KnifeEnemy", "GoRight"));
-        }
+        WalksAndTurnsAtWalls("KnifeEnemy", speed);
         var knife = speed < 0 ? "KnifeR" : "KnifeL";
-        Do("wait 3.04");
+        Do("wait 2.9");
         Assert.False(Shown(knife));
         Do("wait 0.04");
-        x = Obj(knife).transform.position.x;
+        var x = Obj(knife).transform.position.x;
         Do("wait 0.1");
         Assert.Equal(x + (speed < 0 ? 1f : -1f), Obj(knife).transform.position.x, 3);
         Do("wait 1.86");
