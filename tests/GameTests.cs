@@ -113,6 +113,25 @@ public class GameTests
         }
     }
 
+    /// <summary>
+    /// A hit that leaves no life: the enemy stops with its death sound and one wall blood, and is
+    /// gone a second later for 250 points.
+    /// </summary>
+    static void DiesOnTheNextHit(string enemy, string deadFlag)
+    {
+        Do("Player FireBottomDown");
+        Do("touch " + enemy + " Bullet");
+        Assert.Contains("sounds: enemyDead3", Do("wait 0.02"));
+        var x = Obj(enemy).transform.position.x;
+        Do("wait 0.5");
+        Assert.Equal(x, Obj(enemy).transform.position.x);
+        Assert.True(Flag(enemy, deadFlag));
+        Do("wait 0.6");
+        Assert.False(Shown(enemy));
+        Assert.Single(Engine.objects, o => o.name == "WallBlood");
+        Assert.Equal("250", Label("Score"));
+    }
+
     static void Kill(string enemy)
     {
         Do("Player FireBottomDown");
@@ -386,18 +405,9 @@ public class GameTests
         Do("wait 0.5");
         Assert.False(Shown("EnemyBleeding"));
         Assert.True(Shown("Enemy"));
-        Do("Player FireBottomDown");
-        Assert.Contains("sounds: enemyDead3", Do("touch Enemy Bullet") + Do("wait 0.02"));
-        var x = enemy.transform.position.x;
-        Do("wait 0.5");
-        Assert.Equal(x, enemy.transform.position.x);
-        Assert.True(Flag("Enemy", "IsDead"));
-        Do("wait 0.6");
-        Assert.False(Shown("Enemy"));
-        Assert.Equal("250", Label("Score"));
+        DiesOnTheNextHit("Enemy", "IsDead");
         Assert.True(Shown("bloodL"));
         Assert.False(Shown("bloodR"));
-        Assert.Single(Engine.objects, o => o.name == "WallBlood");
         Assert.Equal("Enemy", Obj("WallBlood").GetComponent<Renderer>().sortingLayerName);
         Assert.Equal(1, Obj("WallBlood").GetComponent<Renderer>().sortingOrder);
 
@@ -445,17 +455,7 @@ public class GameTests
         Assert.True(Shown("KnifeEnemyBleeding"));
         Do("wait 0.2");
         Assert.False(Shown("KnifeEnemyBleeding"));
-        Do("Player FireBottomDown");
-        Do("touch KnifeEnemy Bullet");
-        Assert.Contains("sounds: enemyDead3", Do("wait 0.02"));
-        x = Obj("KnifeEnemy").transform.position.x;
-        Do("wait 0.5");
-        Assert.Equal(x, Obj("KnifeEnemy").transform.position.x);
-        Assert.True(Flag("KnifeEnemy", "IsDead2"));
-        Do("wait 0.6");
-        Assert.False(Shown("KnifeEnemy"));
-        Assert.Single(Engine.objects, o => o.name == "WallBlood");
-        Assert.Equal("250", Label("Score"));
+        DiesOnTheNextHit("KnifeEnemy", "IsDead2");
     }
 
     [Fact]
