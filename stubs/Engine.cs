@@ -59,8 +59,9 @@ namespace UnityEngine
                 Each("Update");
                 foreach (var routine in routines.ToList())
                 {
-                    if ((routine.realtime ? realtime : time) >= routine.until - 1e-6 && routines.Remove(routine))
+                    if ((routine.realtime ? realtime : time) >= routine.until - 1e-6)
                     {
+                        routines.Remove(routine);
                         Resume(routine);
                     }
                 }
