@@ -64,9 +64,9 @@ public class EnemyController1 : MonoBehaviour
 
             animator.SetBool("GoRight", GoRight);
 
-            // Checked every physics step while life is 0, so DestroyEnemy starts repeatedly;
-            // ReadyToBlood keeps the sound and splatter to one.
-            if (life == 0)
+            // Checked every physics step; IsDead lets DestroyEnemy start only once, so a kill
+            // scores once.
+            if (life <= 0 && IsDead == false)
             {
                 speedX = 0;
                 IsDead = true;
@@ -92,7 +92,7 @@ public class EnemyController1 : MonoBehaviour
         {
             blood.SetActive(true); 
             StartCoroutine(Blood());
-            // Only an exact 0 triggers death, so life must start positive and drop by one per hit.
+            // Death comes at 0 or below, so two hits in one physics step still kill.
             life--;
         }
     }
@@ -107,7 +107,6 @@ public class EnemyController1 : MonoBehaviour
         }
         yield return new WaitForSeconds(1f);
         Destroy(gameObject);
-        // Runs once for each DestroyEnemy started before the object is destroyed.
         PanelController.score = PanelController.score + 250;
     }
 

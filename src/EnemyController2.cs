@@ -67,7 +67,7 @@ public class EnemyController2 : MonoBehaviour
 
             animator.SetBool("GoRight", GoRight);
 
-            if (life == 0)
+            if (life <= 0 && IsDead2 == false)
             {
                 speedX = 0;
                 IsDead2 = true;
@@ -122,9 +122,9 @@ public class EnemyController2 : MonoBehaviour
         ReadyToKnife = false;
  
             yield return new WaitForSeconds(3.2f);
-            // Facing is read after the wait, so the knife goes the way the enemy walks at throw
-            // time.
-            if (GoRight)
+            // Facing and life are read after the wait, so the knife goes the way the enemy walks
+            // at throw time, and an enemy killed during the wait throws none.
+            if (GoRight && life > 0)
             {
                 // The speed is written just after Instantiate; the knife reads it in its own
                 // Start, which runs later, so this order works.
@@ -132,7 +132,7 @@ public class EnemyController2 : MonoBehaviour
                 KnifeController.knifeSpeed = 0.2f;
             }
 
-            else if (GoRight == false)
+            else if (GoRight == false && life > 0)
             {                
                 Instantiate(knifeL, new Vector2(transform.position.x - 0.2f, transform.position.y + 0.02f), transform.rotation);
                 KnifeController.knifeSpeed = -0.2f;

@@ -163,12 +163,13 @@ public class PanelController : MonoBehaviour
                 // Rounded display: 9.6 s shows as 10, so the leading zero is added only below 9.5.
                 stringSeconds = seconds.ToString("F0");
                 stringMinuts = minuts.ToString();
-                // At 60 seconds the minute rolls over and seconds restart from 0.
+                // At 60 seconds the minute rolls over and seconds go on from what is past 60.
                 if (seconds >= 60)
                     {
                         minuts = minuts + 1;
                         stringMinuts = minuts.ToString();
-                        seconds = 0;
+                        seconds = seconds - 60;
+                        stringSeconds = "0" + seconds.ToString("F0");
                         PlayTime.text = stringMinuts + ":" + stringSeconds;
                     }
                 else if (seconds < 9.5)
@@ -235,6 +236,7 @@ public class PanelController : MonoBehaviour
         {   
             PlayerPrefs.SetInt("Life", life);
             SceneManager.LoadScene("GameScene");
+            bannerView.Destroy();
         }
 
         else if (life == 0)
@@ -257,12 +259,15 @@ public class PanelController : MonoBehaviour
         SoundManager.instance.PlaySound(Clip.btnnorm);
         SceneManager.LoadScene("GameScene");
         PlayerPrefs.SetInt("Life", 3);        
+        bannerView.Destroy();
     }
 
     public void StartMenu()
     {
         SoundManager.instance.PlaySound(Clip.btnnorm);
         SceneManager.LoadScene("Menu");
+        // Pause, game over and level end stop time; the menu runs on normal time.
+        Time.timeScale = 1f;
 
         //Destroy BannerAD
         bannerView.Destroy();

@@ -195,7 +195,7 @@ public class PlayerController : MonoBehaviour
             }
         }
         // выстрел без патрона (изиграется звук отстествия патронов в обойме):
-        if (bullets == 0 && isGrounded == true && ruhe == true && readyToReLoad == true)
+        else if (bullets == 0 && isGrounded == true && ruhe == true && readyToReLoad == true)
         {
             if (stayLeft == false && DownRight == false && UpRight == false) //огнь вправо
             {
@@ -313,6 +313,7 @@ public class PlayerController : MonoBehaviour
         if (collision.gameObject.tag == "ReadyToStair")
         {
             Stair = false;
+            isGrounded = false;
         }
     }
     public void OnCollisionStay2D(Collision2D collision)

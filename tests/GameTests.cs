@@ -171,6 +171,7 @@ public class GameTests
         sounds = Obj("SoundManager").GetComponents<AudioSource>();
         Do("HUD StartNewGame");
         Assert.True(sounds[(int)Clip.btnnorm].isPlaying);
+        Assert.Contains("[ads] banner removed", device.ToString());
         Assert.True(Shown("HTPPanel"));
         Assert.Equal("3", Label("Life"));
     }
@@ -365,6 +366,8 @@ public class GameTests
         Do("wait 0.5");
         AssertAt(0f, 5.25f, Obj("Player"));
         Do("leave Player Stair");
+        Assert.DoesNotContain("jump", Do("Player OnClickJump"));
+        Do("touch Player Ground");
         Assert.Contains("sounds: jump", Do("Player OnClickJump"));
     }
 
@@ -448,6 +451,7 @@ public class GameTests
 
         Do("wait 1.6");
         Do("HUD OkBTN");
+        Do("wait 1.5");
         Do("Player FireBottomDown");
         Do("touch KnifeEnemy Bullet");
         Do("wait 4.4");
@@ -455,6 +459,7 @@ public class GameTests
         Do("wait 0.2");
         Assert.False(Shown("KnifeEnemyBleeding"));
         DiesOnTheNextHit("KnifeEnemy", "IsDead2");
+        Assert.False(Shown("KnifeR") || Shown("KnifeL"));
     }
 
     [Fact]
@@ -466,6 +471,7 @@ public class GameTests
         Assert.True(Shown("deadFromSaw"));
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("Life: 2", Do("wait 1.6"));
+        Assert.Contains("[ads] banner removed", device.ToString());
         Assert.False(Shown("deadFromSaw"));
         Assert.Equal(1f, Time.timeScale);
         Do("touch Player Enemy");
@@ -555,6 +561,7 @@ public class GameTests
         Assert.Equal(0f, Time.timeScale);
         Do("HUD StartMenu");
         Assert.Contains("High Score: 63286", Do("wait 0.02"));
+        Assert.Equal(1f, Time.timeScale);
 
         Do("Menu StartNewGame");
         Do("HUD OkBTN");
