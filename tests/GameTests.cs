@@ -451,6 +451,7 @@ public class GameTests
 
         Do("wait 1.6");
         Do("HUD OkBTN");
+        // Times the kill below to land while the next throw is still pending.
         Do("wait 1.5");
         Do("Player FireBottomDown");
         Do("touch KnifeEnemy Bullet");
