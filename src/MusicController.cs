@@ -23,11 +23,11 @@ public class MusicController : MonoBehaviour
     {
         
     }
-    public void AudioVolume(float SFXValue)
+    public void AudioVolume(float MusicValue)
     {
         // The value goes to the mixer parameter as given, so the slider range must be in the
         // mixer's units.
-        music.SetFloat("MusicVolume", SFXValue);
-        PlayerPrefs.SetFloat("VolumeValueMusic", SFXValue);
+        music.SetFloat("MusicVolume", MusicValue);
+        PlayerPrefs.SetFloat("VolumeValueMusic", MusicValue);
     }
 }
