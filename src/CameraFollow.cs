@@ -58,9 +58,7 @@ public class CameraFollow : MonoBehaviour
 
             // Eases toward the target; with damping 1.5 at 0.02 s per step the camera covers 3% of
             // the gap each step.
-            Vector3 newPos = Vector3.Lerp(transform.position, aheadTargetPos, damping * Time.deltaTime);
-
-            transform.position = newPos;
+            transform.position = Vector3.Lerp(transform.position, aheadTargetPos, damping * Time.deltaTime);
         }
     }
   
